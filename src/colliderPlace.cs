@@ -1,0 +1,25 @@
+using System;
+using UnityEngine;
+using DG.Tweening;
+
+
+[System.Serializable]
+public class colliderPlace : MonoBehaviour
+{
+	public int gaucheDroite;
+	public virtual void Start()
+	{
+		// Viewport x of 0 is the left screen edge and 1 the right, so gaucheDroite should be 0 or
+		// 1; y and z are kept.
+		transform.position = new Vector3((float) Camera.main.ViewportToWorldPoint(new Vector2((float) gaucheDroite, (float) 0)).x, (float) ((transform) as Transform).position.y, (float) ((transform) as Transform).position.z);
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+
+}

@@ -1,0 +1,53 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Rewired;
+
+[System.Serializable]
+public class keyBind : MonoBehaviour
+{
+
+	public Selectable bouton;
+	public int player;
+	public int map;
+	public int controleur;
+	public int id = 0;
+	public Text description;
+	public Text keyDescription;
+	public ControllerMap bonneMap;
+	public ControllerType type;
+	public int actionid;
+	public waitForKey  panneau;
+	public Pole polo;
+	public panneauMapping monparent;
+
+	public void Start()
+	{
+		// Looked up by name, so an active object called getKeyPanel must exist when Start runs.
+		panneau = (waitForKey)GameObject.Find("getKeyPanel").GetComponent(typeof(waitForKey));
+	}
+
+	/// <summary>
+	/// g must be non-null: the map, controller and player ids are all read from it.
+	/// </summary>
+	public void setInfo(int d, string e, string f, ControllerMap g, int h, Pole i)
+	{
+		id=d;
+		description.text = e+" : ";
+		keyDescription.text = f;
+		bonneMap = g;
+		map = bonneMap.id;
+		type = bonneMap.controllerType;
+		controleur = bonneMap.controllerId;
+		player = bonneMap.player.id;
+		actionid = h;
+		polo = i;
+	}
+
+	public void rebind()
+	{
+		// Retarget first so the panel reports back to this button's own parent panel.
+		panneau.reTarget(monparent);
+		StartCoroutine(panneau.assignKey(id,bonneMap,type,actionid, polo, bouton));
+	}
+
+}

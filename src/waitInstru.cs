@@ -1,0 +1,94 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.UI;
+using Rewired;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class waitInstru : MonoBehaviour
+{
+	public Text decompteTexte;
+	public Text instructionsTexte;
+	public IList<Joystick> listeJoy;
+	public int player;
+	public bool isPoolForJoy;
+	public GameObject panneau;
+	public CanvasGroup general;
+	public moteurMenu moteur;
+	public Text infoGamepad;
+	public panneauMapping panGere;
+	public virtual void assignJoy(int a)
+	{
+		StartCoroutine(go(a));
+	}
+	public virtual IEnumerator go(int playerID)
+	{
+		Rewired.Player playero = Rewired.ReInput.players.GetPlayer(playerID);
+		panneau.SetActive(true);
+		general.interactable = false;
+		instructionsTexte.text = "...";
+		decompteTexte.text = string.Empty;
+		// All controllers are removed from this player before polling, so a timeout leaves the
+		// player with none.
+		playero.controllers.ClearAllControllers();
+		bool released = true;
+		// Ignore buttons still held from the menu press that started this.
+		while (released)
+		{
+			released = Rewired.ReInput.controllers.GetAnyButton();
+			yield return null;
+		}
+		instructionsTexte.text = "Press any button on your gamepad for player " + (playerID + 1) + "...";
+		int decompte = 5;
+		bool succes = false;
+		int endTime = (int) (Time.realtimeSinceStartup + decompte);
+		// Every joystick is scanned each frame, so a newly connected gamepad can still be picked
+		// up before the deadline.
+		while (!succes && Time.realtimeSinceStartup < endTime)
+		{
+			listeJoy = Rewired.ReInput.controllers.Joysticks;
+			var _enumerator0 = UnityRuntimeServices.GetEnumerator(listeJoy);
+			while (_enumerator0.MoveNext())
+			{
+				Joystick j = (Joystick) _enumerator0.Current;
+				if (j.GetAnyButtonDown())
+				{
+					bool alreadyAssigned = Rewired.ReInput.controllers.IsJoystickAssigned(j);
+					UnityRuntimeServices.Update(_enumerator0, j);
+					// A pad owned by another player is refused and polling continues until the
+					// deadline.
+					if (alreadyAssigned)
+					{
+						instructionsTexte.text = "Gamepad already assigned !";
+					}
+					else
+					{
+						playero.controllers.AddController(j, true);
+						UnityRuntimeServices.Update(_enumerator0, j);
+						print("le joueur " + player + " a " + Rewired.ReInput.players.GetPlayer(player).controllers.joystickCount);
+						panGere.infoGamepad.text = j.name;
+						UnityRuntimeServices.Update(_enumerator0, j);
+						succes = true;
+						panGere.SPswitch(true);
+					}
+				}
+			}
+			int time = (int) (endTime - Time.realtimeSinceStartup);
+			decompteTexte.text = "Cancelling in " + (time + 1) + " seconds...";
+			yield return null;
+		}
+		// On timeout the panel shows no gamepad, matching the controllers cleared above.
+		if(!succes)
+		{
+			panGere.SPswitch(false);
+			panGere.infoGamepad.text = string.Empty;
+		}
+		general.interactable = true;
+		panneau.SetActive(false);
+	}
+	public virtual void reTargetPanneau(GameObject a)
+	{
+		panGere = (panneauMapping) a.GetComponent(typeof(panneauMapping));
+	}
+} // waitInstru
