@@ -3,10 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Plugins.Core;
-using DG.Tweening.Plugins.Options;
-using DG.Tweening.Core;
-using Boo.Lang;
 
 [System.Serializable]
 public class moteurMulti : MonoBehaviour
