@@ -85,6 +85,143 @@ public static partial class Scenes
 	}
 
 	static void Controls(GameObject canvas) { }
-	public static void Match(bool multi) { Camera(0, 50); }
+
+	/// <summary>Sets public fields by name: joueur, joueurMulti and ennemi share theirs.</summary>
+	static void Set(object o, params (string name, object value)[] fields)
+	{
+		foreach (var f in fields) o.GetType().GetField(f.name).SetValue(o, f.value);
+	}
+
+	static Sprite[] Sprites(int n) { var s = new Sprite[n]; for (int i = 0; i < n; i++) s[i] = new Sprite(); return s; }
+
+	/// <summary>A giraffe: a hovering body with four legs (base, knee with its springs, foot on the
+	/// ground), its kick target and rest point, a head that kicks, feet and hat sprites.</summary>
+	static T Giraffe<T>(string name, float x, Rigidbody2D balle, out SpriteRenderer[] pieds, out SpriteRenderer addon) where T : MonoBehaviour
+	{
+		var body = Go(name, null, x, 40, typeof(Rigidbody2D), typeof(BoxCollider2D));
+		body.GetComponent<Rigidbody2D>().gravityScale = 0;
+		body.GetComponent<BoxCollider2D>().size = new Vector2(12, 8);
+		var cibleKick = Go("cibleKick" + name, body, 0, 16);
+		var cibleNorm = Go("cibleNorm" + name, body, 0, 16);
+		var head = Go("tete" + name, null, x, 56, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(kick));
+		head.GetComponent<Rigidbody2D>().gravityScale = 0;
+		head.GetComponent<CircleCollider2D>().radius = 4;
+		var kick = head.GetComponent<kick>();
+		kick.rb2D = head.GetComponent<Rigidbody2D>();
+		kick.objKick = cibleKick.transform;
+		var legs = new classJambe[4];
+		for (int i = 0; i < 4; i++)
+		{
+			float dx = -6 + 4 * i;
+			var genou = Go("genou" + i + name, body, dx, -20, typeof(SpringJoint2D), typeof(SpringJoint2D));
+			legs[i] = new classJambe { objetBase = Go("base" + i + name, body, dx, -4), objetGenou = genou, objetPied = Go("pied" + i + name, null, x + dx, 0, typeof(SpriteRenderer)) };
+			legs[i].defJoint();
+		}
+		pieds = new SpriteRenderer[5];
+		for (int i = 0; i < 5; i++) pieds[i] = (i < 4 ? legs[i].objetPied : Go("queue" + name, body, -8, 0, typeof(SpriteRenderer))).GetComponent<SpriteRenderer>();
+		foreach (var p in pieds) p.enabled = false;
+		addon = Go("chapeau" + name, head, 0, 4, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+		addon.enabled = false;
+		var script = body.AddComponent<T>();
+		Set(script, ("teteLigne", head.transform), ("corpsLigne", body.transform), ("listeJambes", legs), ("couleur", new Color(1, 0.8f, 0.2f)),
+			("teteObj", head.GetComponent<Rigidbody2D>()), ("cibleKick", cibleKick.transform), ("cibleNorm", cibleNorm.transform), ("kickScript", kick), ("balleRB", balle));
+		return script;
+	}
+
+	/// <summary>1 (jeu): the player against the computer; 2 (multi): two players, run by moteur.</summary>
+	public static void Match(bool multi)
+	{
+		Camera(0, 50);
+		var sol = Go("sol", null, 0, 0, typeof(BoxCollider2D));
+		sol.GetComponent<BoxCollider2D>().size = new Vector2(400, 1);
+		foreach (var side in new[] { 0, 1 })
+		{
+			var wall = Go(side == 0 ? "murGauche" : "murDroit", null, 0, 50, typeof(BoxCollider2D), typeof(colliderPlace));
+			wall.GetComponent<BoxCollider2D>().size = new Vector2(2, 400);
+			wall.GetComponent<colliderPlace>().gaucheDroite = side;
+		}
+
+		var ball = Go("balle", null, -37.5f, 100, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(AudioSource), typeof(balle));
+		var rb = ball.GetComponent<Rigidbody2D>();
+		rb.mass = 0.2f;
+		rb.gravityScale = 10;
+		rb.isKinematic = true;
+		ball.GetComponent<CircleCollider2D>().radius = 3;
+		var impact = Go("impact", ball, 0, 0, typeof(SpriteRenderer));
+		impact.SetActive(false);
+		var balle = ball.GetComponent<balle>();
+		balle.audioS = ball.GetComponent<AudioSource>();
+		balle.hitSounds = new[] { new AudioClip { name = "hit1" }, new AudioClip { name = "hit2" } };
+		balle.winSound = new AudioClip { name = "win" };
+		balle.impact = impact;
+
+		var canvas = Ui("Canvas", null);
+		Rect(canvas).sizeDelta = new Vector2(1920, 1200);
+		var score = Label("score", canvas, "0 - 0");
+		score.color = new Color(1, 1, 1, 0);
+		var restart = Label("restart", canvas, "PRESS KICK TO PLAY AGAIN").gameObject;
+		restart.SetActive(false);
+		var pause = Label("pause", canvas, "PAUSE").gameObject;
+		pause.SetActive(false);
+		var marker = Ui("versBalle", canvas, typeof(Image), typeof(versBalle));
+		marker.GetComponent<Image>().enabled = false;
+
+		var pince = Go("pince", null, -37.5f, 100);
+		var pinceGauche = Go("pinceGauche", pince, -3, 0);
+		pinceGauche.transform.localRotation = Quaternion.Euler(0, 0, 25);
+		var pinceDroite = Go("pinceDroite", pince, 3, 0);
+		pinceDroite.transform.localRotation = Quaternion.Euler(0, 0, -25);
+
+		var moteur = Go("moteur", null, 0, 0, typeof(moteur), typeof(AudioSource)).GetComponent<moteur>();
+		var ambiance = Go("ambiance", null, 0, 0, typeof(AudioSource)).GetComponent<AudioSource>();
+		ambiance.Play();
+		SpriteRenderer[] piedsJ, piedsE;
+		SpriteRenderer addonJ, addonE;
+		if (multi)
+		{
+			var j1 = Giraffe<joueurMulti>("joueur1", -50, rb, out piedsJ, out addonJ);
+			j1.playerID = 0;
+			var j2 = Giraffe<joueurMulti>("joueur2", 50, rb, out piedsE, out addonE);
+			Set(j2, ("playerID", 1), ("isP2", true), ("limiteXMin", 16f), ("limiteXMax", 75f));
+		}
+		else
+		{
+			Giraffe<joueur>("joueur", -50, rb, out piedsJ, out addonJ).playerID = 0;
+			var ennemi = Giraffe<ennemi>("ennemi", 50, rb, out piedsE, out addonE);
+			Set(ennemi, ("limiteXMin", 16f), ("limiteXMax", 75f), ("balle", ball.transform), ("moteur", moteur));
+			moteur.scriptEnnemi = ennemi;
+		}
+
+		moteur.balle = rb;
+		moteur.origineJ = Go("origineJ", null, -37.5f, 70).transform;
+		moteur.origineE = Go("origineE", null, 37.5f, 70).transform;
+		moteur.indicScore = score;
+		moteur.goalTexte = Rect(Label("goal", canvas, "").gameObject);
+		moteur.resultats = Label("resultats", canvas, "");
+		moteur.indicDecompte = Label("decompte", canvas, "");
+		moteur.pinceObj = pince.transform;
+		moteur.pinceGauche = pinceGauche.transform;
+		moteur.pinceDroite = pinceDroite.transform;
+		moteur.adjectifs = new[] { "TALL", "PROUD", "SPOTTED" };
+		moteur.restart = restart;
+		moteur.ambiance = ambiance;
+		moteur.spriteAddons = Sprites(3);
+		moteur.piedsJoueur = piedsJ;
+		moteur.piedsEnnemi = piedsE;
+		moteur.addonJoueur = addonJ;
+		moteur.addonEnnemi = addonE;
+		moteur.couleurs = new[] { new Color(1, 0, 0), new Color(0, 0.6f, 1), new Color(0.2f, 0.8f, 0.2f) };
+		moteur.pauseUI = pause;
+		moteur.playerID = 0;
+		moteur.musique = moteur.GetComponent<AudioSource>();
+		balle.moteur = moteur;
+
+		var versBalle = marker.GetComponent<versBalle>();
+		versBalle.moteur = moteur;
+		versBalle.WorldObject = ball;
+		versBalle.UI_Element = Rect(marker);
+		versBalle.CanvasRect = Rect(canvas);
+		versBalle.image = marker.GetComponent<Image>();
+	}
 	public static void Frog() { Camera(0, 50); }
 }

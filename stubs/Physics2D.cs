@@ -93,8 +93,10 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			foreach (var rb in Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(rb => rb != null && rb.simulated).ToList())
+			foreach (var rb in Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(rb => rb != null).ToList())
 			{
+				// A body that follows its transform has no velocity of its own.
+				if (!rb.simulated) { rb.velocity = Vector2.zero; continue; }
 				rb.velocity += gravity * rb.gravityScale * dt;
 				rb.transform.position += (Vector3)(rb.velocity * dt);
 			}

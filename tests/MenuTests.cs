@@ -40,14 +40,15 @@ public class MenuTests : Game
 	}
 
 	[Fact]
-	public void PlayLoadsTheSceneAfterTheCameraRises()
+	public void PlayLoadsTheSceneAfterTheCameraRisesAndEscapeStillQuits()
 	{
-		Do("wait 7", "click moteurMenu toJeu menu", "wait 1.98");
-		var camera = Camera.main;
-		Assert.InRange(camera.transform.position.y, 75, 80);
+		Do("wait 7", "click moteurMenu toJeu jeu", "wait 1.98");
+		Assert.InRange(Camera.main.transform.position.y, 75, 80);
+		Assert.Equal("menu", Engine.sceneName);
 		Do("wait 0.02");
-		Assert.False(camera);
-		Assert.Equal(0, Camera.main.transform.position.y);
+		Assert.Equal("jeu", Engine.sceneName);
+		Do("down escape", "wait 0.02");
+		Assert.True(Engine.quit);
 	}
 
 	[Fact]
