@@ -73,8 +73,6 @@ public static partial class Scenes
 		Button("btnRetourOptions", options, "BACK");
 		options.AddComponent<panelAwake>().select = music;
 
-		Controls(canvas);
-
 		var memoire = Go("memoire", null, 0, 0, typeof(memoire), typeof(windowResize));
 		memoire.GetComponent<memoire>().mixeur = new AudioMixer();
 
@@ -82,9 +80,66 @@ public static partial class Scenes
 		moteurMenu.titre = titre;
 		moteurMenu.premierPan = Rect(main);
 		moteurMenu.UIDesac = desac;
+		Controls(canvas, moteurMenu);
 	}
 
-	static void Controls(GameObject canvas) { }
+	/// <summary>The controls screen: a bindings list for each player, the binding row that the
+	/// lists copy, the rebinding panel (getKeyPanel) and the gamepad assignment panel.</summary>
+	static void Controls(GameObject canvas, moteurMenu moteurMenu)
+	{
+		var panel = Panel("panControles", canvas);
+		var general = panel.GetComponent<CanvasGroup>();
+
+		var row = Ui("ligne", null, typeof(Selectable), typeof(keyBind));
+		var keyBind = row.GetComponent<keyBind>();
+		keyBind.bouton = row.GetComponent<Selectable>();
+		keyBind.description = Label("description", row, "");
+		keyBind.keyDescription = Label("touche", row, "");
+		Engine.MakeAsset(row);
+
+		Selectable first = null;
+		foreach (int id in new[] { 0, 1 })
+		{
+			string j = "J" + (id + 1);
+			var mapping = Go("mapping" + j, panel, 0, 0, typeof(panneauMapping)).GetComponent<panneauMapping>();
+			mapping.UIPrefab = row;
+			mapping.type = Rewired.ControllerType.Keyboard;
+			mapping.playerID = id;
+			mapping.layout = id;
+			mapping.conteneur = Ui("liste" + j, panel).transform;
+			mapping.cadreSelection = Rect(Ui("cadre" + j, panel, typeof(Image)));
+			mapping.boutonClavier = Rect(Button("btnClavier" + j, panel, "KEYBOARD").gameObject);
+			mapping.boutonClavier.anchoredPosition = new Vector2(-100 + 960 * id, 300);
+			mapping.boutonGamepad = Rect(Button("btnGamepad" + j, panel, "GAMEPAD").gameObject);
+			mapping.boutonGamepad.anchoredPosition = new Vector2(100 + 960 * id, 300);
+			mapping.cadreSelection.anchoredPosition = mapping.boutonClavier.anchoredPosition;
+			mapping.panneauForce = Ui("guide" + j, panel);
+			mapping.panneauInstru = Label("instru" + j, mapping.panneauForce, "");
+			mapping.panneauFooter = Label("footer" + j, mapping.panneauForce, "");
+			mapping.panneauForce.SetActive(false);
+			mapping.general = general;
+			mapping.infoGamepad = Label("gamepad" + j, panel, "");
+			mapping.listePanneau = new string[0];
+			first = first ?? mapping.boutonClavier.GetComponent<Selectable>();
+		}
+		Button("btnRetourControles", panel, "BACK");
+		panel.AddComponent<panelAwake>().select = first;
+
+		var waitForKey = Go("getKeyPanel", panel, 0, 0, typeof(waitForKey)).GetComponent<waitForKey>();
+		waitForKey.panneau = Ui("attenteTouche", panel);
+		waitForKey.instructionsTexte = Label("instruTouche", waitForKey.panneau, "");
+		waitForKey.decompteTexte = Label("decompteTouche", waitForKey.panneau, "");
+		waitForKey.panneau.SetActive(false);
+		waitForKey.general = general;
+
+		var waitInstru = Go("attenteGamepad", panel, 0, 0, typeof(waitInstru)).GetComponent<waitInstru>();
+		waitInstru.panneau = Ui("attenteManette", panel);
+		waitInstru.instructionsTexte = Label("instruManette", waitInstru.panneau, "");
+		waitInstru.decompteTexte = Label("decompteManette", waitInstru.panneau, "");
+		waitInstru.panneau.SetActive(false);
+		waitInstru.general = general;
+		waitInstru.moteur = moteurMenu;
+	}
 
 	/// <summary>Sets public fields by name: joueur, joueurMulti and ennemi share theirs.</summary>
 	static void Set(object o, params (string name, object value)[] fields)

@@ -261,11 +261,7 @@ public class panneauMapping : MonoBehaviour {
 
 									if (ReInput.mapping.GetAction(elementMap.actionId).type == InputActionType.Axis)
 									{
-										// This type is the local InputActionType declared above,
-										// not the controller type field, and it is Axis here, so
-										// axis actions are listed with their positive or negative
-										// name.
-										if (type == InputActionType.Axis)
+										if (this.type == ControllerType.Keyboard)
 										{
 											if (elementMap.axisContribution == Pole.Positive){
 												setElement (elementMap.id, ReInput.mapping.GetAction(elementMap.actionId).positiveDescriptiveName, elementMap.elementIdentifierName, map, elementMap.actionId, (int)elementMap.axisContribution); 
