@@ -278,5 +278,42 @@ public static partial class Scenes
 		versBalle.CanvasRect = Rect(canvas);
 		versBalle.image = marker.GetComponent<Image>();
 	}
-	public static void Frog() { Camera(0, 50); }
+	/// <summary>3: the frog prototype: the ground, a ledge and a beam on their own layer, the
+	/// frog on layer 2 (Ignore Raycast) so that its own rays pass through it.</summary>
+	public static void Frog()
+	{
+		const int decor = 8;
+		Camera(30, 50);
+		foreach (var (name, x, y, w, h) in new[] { ("sol", 0f, -5f, 400f, 10f), ("bloc", 60f, 5f, 20f, 10f), ("poutre", -60f, 64f, 40f, 10f) })
+		{
+			var g = Go(name, null, x, y, typeof(BoxCollider2D));
+			g.layer = decor;
+			g.GetComponent<BoxCollider2D>().size = new Vector2(w, h);
+		}
+
+		var frog = Go("grenouille", null, 0, 20, typeof(Rigidbody2D), typeof(SpriteRenderer), typeof(CircleCollider2D));
+		frog.layer = 2;
+		frog.GetComponent<CircleCollider2D>().radius = 10;
+		var sprites = Sprites(3);
+		frog.GetComponent<SpriteRenderer>().sprite = sprites[0];
+		var tete = Go("tete", frog, 0, 10);
+		var legs = new classJambe[4];
+		for (int i = 0; i < 4; i++)
+		{
+			float dx = -6 + 4 * i;
+			legs[i] = new classJambe { objetBase = Go("base" + i, frog, dx, -2), objetGenou = Go("genou" + i, frog, dx, -8, typeof(SpringJoint2D)), objetPied = Go("pied" + i, null, dx, 0) };
+			legs[i].defJoint();
+		}
+		var script = frog.AddComponent<grenouille_smooth1>();
+		script.listeJambes = legs;
+		script.corps = Go("corps", frog, 0, 0).transform;
+		script.tete = tete.transform;
+		script.teteColli = tete.transform;
+		script.couleur = new Color(0.3f, 0.8f, 0.3f);
+		script.damping = 15;
+		script.layers = 1 << decor;
+		script.spriteNormal = sprites[0];
+		script.spriteCollisionHaut = sprites[1];
+		script.spriteCollisionCote = sprites[2];
+	}
 }

@@ -12,6 +12,7 @@ public class grenouille_smooth1 : MonoBehaviour {
 		// rb2D must be assigned before calibrer(), which reads its mass and velocity.
 		rb2D = GetComponent<Rigidbody2D>();
 		spriter = GetComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+		colliderg = GetComponent<CircleCollider2D>();
 		// precDist starts equal to distanceSol, so the first Update does not recalibrate unless
 		// the height has already changed.
 		precDist = distanceSol;
@@ -102,6 +103,7 @@ public class grenouille_smooth1 : MonoBehaviour {
 	
 	void  Update (){
 		float targetHeight = distanceSol;
+		orientationSprite();
 		
 		// on fait des marche arriere et des trucs funs
 		if (Input.GetButton("kick")){
