@@ -29,7 +29,7 @@ public static partial class Scenes
 
 	static Selectable Button(string name, GameObject parent, string text) => Label(name, parent, text, typeof(Selectable)).GetComponent<Selectable>();
 
-	static GameObject Panel(string name, GameObject parent, Selectable first = null)
+	static GameObject Panel(string name, GameObject parent)
 	{
 		var g = Ui(name, parent, typeof(CanvasGroup));
 		g.SetActive(false);

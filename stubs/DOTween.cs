@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 namespace DG.Tweening
 {
-	public enum Ease { Linear, InSine, OutSine, InOutSine, OutQuad, InBack, OutBack, OutElastic, InCirc }
+	public enum Ease { Linear, OutSine, InOutSine, OutQuad, InBack, OutBack, OutElastic, InCirc }
 	public enum PathType { Linear, CatmullRom }
 	public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
 	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
@@ -47,7 +47,6 @@ namespace DG.Tweening
 			switch (ease)
 			{
 				case Ease.Linear: return t;
-				case Ease.InSine: return 1 - (float)Math.Cos(t * Math.PI / 2);
 				case Ease.OutSine: return (float)Math.Sin(t * Math.PI / 2);
 				case Ease.InOutSine: return -((float)Math.Cos(Math.PI * t) - 1) / 2;
 				case Ease.InBack: return c3 * t * t * t - c1 * t * t;

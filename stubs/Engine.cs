@@ -280,7 +280,6 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		public string name;
-		public int buildIndex;
 	}
 
 	public static class SceneManager
@@ -288,6 +287,6 @@ namespace UnityEngine.SceneManagement
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void LoadScene(string sceneName) => Engine.pendingScene = sceneName;
 		public static void LoadScene(int sceneBuildIndex) => Engine.pendingScene = sceneBuildIndex;
-		public static Scene GetActiveScene() => new Scene { name = Engine.sceneName, buildIndex = Engine.sceneIndex };
+		public static Scene GetActiveScene() => new Scene { name = Engine.sceneName };
 	}
 }

@@ -38,7 +38,6 @@ namespace UnityEngine
 		internal bool kept, asset;
 		public int layer;
 		public Transform transform { get; internal set; }
-		public GameObject gameObject => this;
 
 		public GameObject(string name = "New Game Object", params Type[] types)
 		{
@@ -76,11 +75,6 @@ namespace UnityEngine
 
 		/// <summary>Active objects only.</summary>
 		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-
-		public void SendMessage(string methodName, object value)
-		{
-			foreach (var b in components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, methodName, value);
-		}
 	}
 
 	public class Component : Object
@@ -148,7 +142,6 @@ namespace UnityEngine
 		}
 
 		internal static void Adopt(Transform parent, Transform child) { child.parentTransform = parent; parent?.children.Add(child); }
-		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 	}

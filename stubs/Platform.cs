@@ -89,8 +89,6 @@ namespace UnityEngine
 
 		public static bool GetKey(string name) => held.Contains(Parse(name));
 		public static bool GetKey(KeyCode key) => held.Contains(key);
-		public static bool GetKeyDown(string name) => down.Contains(Parse(name));
-		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
 		static InputSettings.Axis Axis(string name) =>
 			InputSettings.Current.axes.FirstOrDefault(a => a.name == name) ?? throw new ArgumentException("Input Axis " + name + " is not setup.");
@@ -111,7 +109,7 @@ namespace UnityEngine
 	{
 		public class Action { public int id { get; set; } public string name { get; set; } public string type { get; set; } public string descriptiveName { get; set; } public string positiveDescriptiveName { get; set; } public string negativeDescriptiveName { get; set; } public bool userAssignable { get; set; } }
 		public class Binding { public int action { get; set; } public string key { get; set; } public string pole { get; set; } }
-		public class Player { public int id { get; set; } public string name { get; set; } public int keyboardLayout { get; set; } public List<Binding> keyboard { get; set; } }
+		public class Player { public int id { get; set; } public int keyboardLayout { get; set; } public List<Binding> keyboard { get; set; } }
 		public class Axis { public string name { get; set; } public string[] positive { get; set; } public string[] negative { get; set; } }
 		public List<Action> actions { get; set; }
 		public List<Player> players { get; set; }
@@ -130,7 +128,6 @@ namespace UnityEngine
 		internal static void Load() =>
 			values = File.Exists(FilePath) ? JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(FilePath)) : new Dictionary<string, string>();
 		public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
-		public static void DeleteAll() => values.Clear();
 		public static bool HasKey(string key) => values.ContainsKey(key);
 		public static void SetInt(string key, int value) => values[key] = value.ToString(CultureInfo.InvariantCulture);
 		public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out var v) && int.TryParse(v, NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i : defaultValue;
@@ -142,7 +139,6 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1;
 		public bool isPlaying { get; private set; }
 		internal readonly List<AudioClip> oneShots = new List<AudioClip>();

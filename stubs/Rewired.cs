@@ -132,7 +132,6 @@ namespace Rewired
 	public class Player
 	{
 		public int id { get; internal set; }
-		public string name { get; internal set; }
 		public ControllerHelper controllers { get; }
 		internal readonly List<ControllerMap> maps = new List<ControllerMap>();
 
@@ -269,7 +268,7 @@ namespace Rewired
 			}).ToList();
 			playerList = settings.players.Select(s =>
 			{
-				var p = new Player { id = s.id, name = s.name };
+				var p = new Player { id = s.id };
 				var map = new ControllerMap { controllerType = ControllerType.Keyboard, layoutId = s.keyboardLayout, player = p };
 				foreach (var b in s.keyboard)
 					map.CreateElementMap(new ElementAssignment { actionId = b.action, type = ElementAssignmentType.KeyboardKey, keyboardKey = UnityEngine.Input.Parse(b.key), axisContribution = Enum.Parse<Pole>(b.pole ?? "Positive") });
