@@ -101,12 +101,13 @@ namespace UnityEngine
 				rb.transform.position += (Vector3)(rb.velocity * dt);
 			}
 			var all = Colliders(~0);
+			var bodies = all.Select(Body).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
 					Collider2D a = all[i], b = all[j];
-					Rigidbody2D ra = Body(a), rb = Body(b);
+					Rigidbody2D ra = bodies[i], rb = bodies[j];
 					bool moving = ra != null && ra.simulated || rb != null && rb.simulated;
 					if (!moving || ra != null && ra == rb || !Overlap(a, b)) continue;
 					now.Add((a, b));
