@@ -1,6 +1,7 @@
 // The host's part: builds each scene's objects in code, as Unity would load them from the scene
 // file, every field the scripts read set. No Unity scene file is written; art is blank.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
@@ -16,13 +17,12 @@ public static partial class Scenes
 		return g;
 	}
 
-	static GameObject Ui(string name, GameObject parent, params Type[] types) => Go(name, parent, 0, 0, Append(types, typeof(RectTransform)));
-	static Type[] Append(Type[] types, Type t) { var all = new Type[types.Length + 1]; types.CopyTo(all, 0); all[types.Length] = t; return all; }
+	static GameObject Ui(string name, GameObject parent, params Type[] types) => Go(name, parent, 0, 0, types.Append(typeof(RectTransform)).ToArray());
 	static RectTransform Rect(GameObject g) => (RectTransform)g.transform;
 
 	static Text Label(string name, GameObject parent, string text, params Type[] types)
 	{
-		var t = Ui(name, parent, Append(types, typeof(Text))).GetComponent<Text>();
+		var t = Ui(name, parent, types.Append(typeof(Text)).ToArray()).GetComponent<Text>();
 		t.text = text;
 		return t;
 	}
