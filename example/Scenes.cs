@@ -7,7 +7,7 @@ using UnityEngine.Audio;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public static partial class Scenes
+public static class Scenes
 {
 	static GameObject Go(string name, GameObject parent, float x = 0, float y = 0, params Type[] types)
 	{
