@@ -155,7 +155,7 @@ public static class Scenes
 	{
 		var body = Go(name, null, x, 40, typeof(Rigidbody2D), typeof(BoxCollider2D));
 		body.GetComponent<Rigidbody2D>().gravityScale = 0;
-		body.GetComponent<BoxCollider2D>().size = new Vector2(12, 8);
+		body.GetComponent<BoxCollider2D>().size = new Vector2(8, 8);
 		var cibleKick = Go("cibleKick" + name, body, 0, 16);
 		var cibleNorm = Go("cibleNorm" + name, body, 0, 16);
 		var head = Go("tete" + name, null, x, 56, typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(kick));
@@ -192,7 +192,7 @@ public static class Scenes
 		foreach (var side in new[] { 0, 1 })
 		{
 			var wall = Go(side == 0 ? "murGauche" : "murDroit", null, 0, 50, typeof(BoxCollider2D), typeof(colliderPlace));
-			wall.GetComponent<BoxCollider2D>().size = new Vector2(2, 400);
+			wall.GetComponent<BoxCollider2D>().size = new Vector2(2, 4000);
 			wall.GetComponent<colliderPlace>().gaucheDroite = side;
 		}
 

@@ -1,7 +1,10 @@
 // Stand-in for Unity's 2D physics, plain: non-kinematic, unparented bodies move by their velocity,
 // which gravity and AddForce change; a moving collider that starts to overlap another sends
 // OnCollisionEnter2D to both objects' scripts. Colliders are taken as their bounding boxes.
-// No bounce, friction or joint forces. Raycast and OverlapCircle answer from the same boxes.
+// A collider with no Rigidbody2D on it or a parent is static: a moving body that overlaps it is
+// put back out on the side of least overlap and loses the speed that drove it in. Bodies pass
+// through each other. No bounce, friction or joint forces. Raycast and OverlapCircle answer from
+// the same boxes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -93,12 +96,14 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
+			var moved = new Dictionary<Rigidbody2D, Vector2>();
 			foreach (var rb in Engine.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody2D>()).Where(rb => rb != null).ToList())
 			{
 				// A body that follows its transform has no velocity of its own.
 				if (!rb.simulated) { rb.velocity = Vector2.zero; continue; }
 				rb.velocity += gravity * rb.gravityScale * dt;
-				rb.transform.position += (Vector3)(rb.velocity * dt);
+				moved[rb] = rb.velocity * dt;
+				rb.transform.position += (Vector3)moved[rb];
 			}
 			var all = Colliders(~0);
 			var bodies = all.Select(Body).ToList();
@@ -111,14 +116,34 @@ namespace UnityEngine
 					bool moving = ra != null && ra.simulated || rb != null && rb.simulated;
 					if (!moving || ra != null && ra == rb || !Overlap(a, b)) continue;
 					now.Add((a, b));
-					if (touching.Contains((a, b))) continue;
-					// The contact point is the centre of the overlap.
-					var point = new Vector2(Math.Max(a.min.x, b.min.x) + Math.Min(a.max.x, b.max.x), Math.Max(a.min.y, b.min.y) + Math.Min(a.max.y, b.max.y)) / 2;
-					var contacts = new[] { new ContactPoint2D { point = point } };
-					foreach (var mb in a.GetComponents<MonoBehaviour>()) Engine.Send(mb, "OnCollisionEnter2D", new Collision2D { collider = b, contacts = contacts });
-					foreach (var mb in b.GetComponents<MonoBehaviour>()) Engine.Send(mb, "OnCollisionEnter2D", new Collision2D { collider = a, contacts = contacts });
+					if (!touching.Contains((a, b)))
+					{
+						// The contact point is the centre of the overlap.
+						var point = new Vector2(Math.Max(a.min.x, b.min.x) + Math.Min(a.max.x, b.max.x), Math.Max(a.min.y, b.min.y) + Math.Min(a.max.y, b.max.y)) / 2;
+						var contacts = new[] { new ContactPoint2D { point = point } };
+						foreach (var mb in a.GetComponents<MonoBehaviour>()) Engine.Send(mb, "OnCollisionEnter2D", new Collision2D { collider = b, contacts = contacts });
+						foreach (var mb in b.GetComponents<MonoBehaviour>()) Engine.Send(mb, "OnCollisionEnter2D", new Collision2D { collider = a, contacts = contacts });
+					}
+					var body = ra ?? rb;
+					if (ra == null || rb == null) PushOut(body, body == ra ? a : b, body == ra ? b : a, moved.GetValueOrDefault(body));
 				}
 			touching = now;
+		}
+
+		/// <summary>Puts a body that overlaps a static collider back out on the side of least overlap,
+		/// and takes away the speed that drove it in: no bounce. A fast body is never put out through
+		/// the far side of what it came in by this step.</summary>
+		static void PushOut(Rigidbody2D body, Collider2D c, Collider2D wall, Vector2 moved)
+		{
+			// How far the body must go to leave by the left, the right, the bottom and the top, and
+			// how far this step took it in that way; side s ^ 1 is the opposite of side s.
+			float[] depth = { c.max.x - wall.min.x, wall.max.x - c.min.x, c.max.y - wall.min.y, wall.max.y - c.min.y };
+			float[] step = { moved.x, -moved.x, moved.y, -moved.y };
+			int side = Enumerable.Range(0, 4).OrderBy(s => depth[s ^ 1] <= step[s ^ 1] ? 1 : 0).ThenBy(s => depth[s]).First();
+			var normal = new Vector2(side == 0 ? -1 : side == 1 ? 1 : 0, side == 2 ? -1 : side == 3 ? 1 : 0);
+			body.transform.position += (Vector3)(normal * depth[side]);
+			float into = body.velocity.x * normal.x + body.velocity.y * normal.y;
+			if (into < 0) body.velocity -= normal * into;
 		}
 
 		static bool Overlap(Collider2D a, Collider2D b) =>

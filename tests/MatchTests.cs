@@ -211,6 +211,19 @@ public class MatchTests : Game
 	}
 
 	[Fact]
+	public void ABallDrivenAtAWallStopsThereLandsInTheFieldAndScores()
+	{
+		Play();
+		Place(-60, 90, false);
+		Ball.velocity = new Vector2(-100, 20);
+		Do("wait 3");
+		Assert.Equal(-76, Ball.transform.position.x, 3);
+		Assert.Equal(3.5f, Ball.transform.position.y, 3);
+		Assert.Equal(Vector2.zero, Ball.velocity);
+		Assert.Equal("0 - 1", Text("score"));
+	}
+
+	[Fact]
 	public void TwoPlayersEachOnTheirSide()
 	{
 		Play("multi");
