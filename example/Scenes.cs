@@ -189,6 +189,8 @@ public static class Scenes
 		Camera(0, 50);
 		var sol = Go("sol", null, 0, 0, typeof(BoxCollider2D));
 		sol.GetComponent<BoxCollider2D>().size = new Vector2(400, 1);
+		// The side walls reach far above the view: hard kicks lift the ball to about y 550, and the
+		// marker (versBalle) shows it there.
 		foreach (var side in new[] { 0, 1 })
 		{
 			var wall = Go(side == 0 ? "murGauche" : "murDroit", null, 0, 50, typeof(BoxCollider2D), typeof(colliderPlace));
