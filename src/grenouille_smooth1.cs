@@ -106,11 +106,9 @@ public class grenouille_smooth1 : MonoBehaviour {
 		orientationSprite();
 		
 		// on fait des marche arriere et des trucs funs
-		if (Input.GetButton("kick")){
+		if (Input.GetButtonDown("kick")){
 			print ("kick");
 			Sequence mySequence = DOTween.Sequence();
-			// GetButton is true on every frame the button is held, so a new sequence starts each
-			// of those frames.
 			mySequence.Append(teteColli.DOLocalMoveY(35, 0.1f).SetEase(Ease.Linear));
 			mySequence.Append(teteColli.DOLocalMoveY(10, 0.2f).SetEase(Ease.OutSine));
 		}
@@ -214,7 +212,7 @@ public class grenouille_smooth1 : MonoBehaviour {
 		Vector2 retour;
 		
 		if(hit.collider != null){
-			float distance = hit.point.y - transform.position.y;
+			float distance = Mathf.Abs(hit.point.y - transform.position.y);
 			// The foot stays where it is if something sits just above the landing point, or if the
 			// hit is too far.
 			if (Physics2D.OverlapCircle(new Vector2(hit.point.x,hit.point.y+2),1, layers.value)||distance >= hauteurMax){

@@ -26,7 +26,7 @@ public class moteurMenu :  MonoBehaviour {
 
      public moteurMenu () {
         epaisseurCou = 100;
-        durTransition = 0.5f;
+        durTransition = 1;
     }
     /// <summary>
     /// Timeline: after a 1 s wait the title plays its sound, fades in over 1 s and grows for 5 s;
@@ -52,8 +52,8 @@ public class moteurMenu :  MonoBehaviour {
     public virtual void panOut (RectTransform pOut) {
         pOut.DOAnchorPosX (-960, 1,false);
         UIDesac.SetActive (true);
-        // UIDesac is shown until unable hides it and the panel after durTransition, 0.5 s by
-        // default, while the slide takes 1 s.
+        // UIDesac is shown until unable hides it and the panel after durTransition, 1 s by
+        // default, as long as the slide.
         StartCoroutine (unable (pOut, durTransition));
     }
     public virtual void panIn (RectTransform pIn) {

@@ -40,13 +40,12 @@ public class panneauMapping : MonoBehaviour {
 			// target the same map.
 			mapID = ReInput.players.GetPlayer(playerID).controllers.maps.GetMap(type,controllerID,0,layout).id;
 			StartCoroutine( onReset() );
-		}else{ 
+		}else if (ReInput.players.GetPlayer(playerID).controllers.joystickCount > 0){ 
 			cadreSelection.DOAnchorPos(boutonGamepad.anchoredPosition,0.2f,false);
 			boutonGamepad.GetComponent<Selectable>().Select();
 
 			type = ControllerType.Joystick;
-			// Requires the player to have at least one joystick assigned; the first one becomes
-			// the controller whose map is shown or edited.
+			// The player's first joystick becomes the controller whose map is shown or edited.
 			joyID = ReInput.players.GetPlayer(playerID).controllers.Joysticks[0].id;
 			controllerID = joyID;
 			// Joystick maps are taken as the first map in category 0, with no layout, matching how
@@ -73,8 +72,8 @@ public class panneauMapping : MonoBehaviour {
 		bool isEmpty = false;
 
 		if (map == null){ yield break; }
-		// A map that already holds element maps is listed as it is; a map with none starts the
-		// guided assignment below.
+		// A map that already holds element maps is listed as it is; a joystick map with none
+		// starts the guided assignment below.
 		if (map.elementMapCount > 0){ isEmpty = true; }
 		if (isEmpty){
 
@@ -114,7 +113,7 @@ public class panneauMapping : MonoBehaviour {
 				}
 			}
 
-		}else{
+		}else if (this.type == ControllerType.Joystick){
 
 			// The overlay stays up and the rest of the panel stays non-interactable until every
 			// assignment step finishes.
@@ -281,14 +280,13 @@ public class panneauMapping : MonoBehaviour {
 									}
 								}
 							}
-							// The panel is restored only when the kick assignment succeeded;
-							// otherwise the overlay stays shown.
-							panneauForce.SetActive(false);
-							general.interactable = true;
 						}
 					}
 				}
 			}
+			// The overlay is hidden and the panel restored whether or not the kick was bound.
+			panneauForce.SetActive(false);
+			general.interactable = true;
 		} 
 	}
 

@@ -101,6 +101,7 @@ namespace UnityEngine
 		}
 
 		public static bool GetButton(string buttonName) => Any(Axis(buttonName).positive);
+		public static bool GetButtonDown(string buttonName) => Axis(buttonName).positive?.Any(k => down.Contains(Parse(k))) ?? false;
 	}
 
 	/// <summary>The game's input settings (src/inputSettings.json): what Unity keeps in the Rewired

@@ -108,6 +108,21 @@ public class ControlsTests : Game
 	}
 
 	[Fact]
+	public void WithNoGamepadOrAnEmptyKeyboardMapThePanelStaysUsable()
+	{
+		Do("click mappingJ1 SPswitch true", "wait 0.3");
+		Assert.Equal(((RectTransform)Obj("btnClavierJ1").transform).anchoredPosition, ((RectTransform)Obj("cadreJ1").transform).anchoredPosition);
+		Assert.Equal("Move Right : D", Rows("listeJ1")[0]);
+		PlayerPrefs.SetString("Rewired.Player1.Keyboard", "");
+		PlayerPrefs.Save();
+		Start("menu");
+		Open();
+		Assert.False(Obj("guideJ2").activeSelf);
+		Assert.True(Obj("panControles").GetComponent<CanvasGroup>().interactable);
+		Assert.Empty(Rows("listeJ2"));
+	}
+
+	[Fact]
 	public void TheKeyboardButtonListsTheKeyboardAgain()
 	{
 		GuidedSetup(0);

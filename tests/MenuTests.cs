@@ -28,7 +28,7 @@ public class MenuTests : Game
 		Do("wait 7", "click moteurMenu panOut panPrincipal", "click moteurMenu panIn panOptions", "wait 0.02", "wait 0.1");
 		Assert.True(Obj("UIDesac").activeSelf);
 		Assert.Equal("btnMusique", Selected);
-		Do("wait 0.5");
+		Do("wait 1");
 		Assert.False(Obj("panPrincipal").activeSelf);
 		Assert.False(Obj("UIDesac").activeSelf);
 		Do("wait 0.5", "click moteurMenu select btnRetourOptions");
