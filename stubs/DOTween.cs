@@ -24,9 +24,6 @@ namespace DG.Tweening
 		internal TweenCallback onComplete;
 		bool started;
 
-		/// <summary>moteur calls SetEase&lt;Tweener&gt; without importing DG.Tweening's extensions.</summary>
-		public T SetEase<T>(Ease ease) where T : Tween { this.ease = ease; return (T)this; }
-
 		internal virtual void Begin() { }
 		internal virtual void Apply(float k) { }
 
