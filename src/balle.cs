@@ -22,7 +22,7 @@ public class balle : MonoBehaviour
 	{
 		 // Only a landing on the object named "sol" while moteur.jeu is set ends the point; the
 		 // impact object stays visible for 1.5 seconds.
-		 if((( hit.transform) as Transform).name == "sol" && moteur.jeu){
+		 if(hit.transform.name == "sol" && moteur.jeu){
             moteur.musique.Stop();
 			audioS.PlayOneShot(winSound,0.65f); 
 			StartCoroutine(moteur.goal());

@@ -11,7 +11,7 @@ public class colliderPlace : MonoBehaviour
 	{
 		// Viewport x of 0 is the left screen edge and 1 the right, so gaucheDroite should be 0 or
 		// 1; y and z are kept.
-		transform.position = new Vector3((float) Camera.main.ViewportToWorldPoint(new Vector2((float) gaucheDroite, (float) 0)).x, (float) ((transform) as Transform).position.y, (float) ((transform) as Transform).position.z);
+		transform.position = new Vector3(Camera.main.ViewportToWorldPoint(new Vector2(gaucheDroite, 0)).x, transform.position.y, transform.position.z);
 	}
 
 	public virtual void Update()

@@ -89,7 +89,7 @@ public class ennemi : MonoBehaviour
 			boucleMarche();
 			// Each leg steps in a quarter of tempsBoucle, so four legs complete one walk cycle per
 			// tempsBoucle.
-			yield return new WaitForSeconds((float) (float) (tempsBoucle / 4f));
+			yield return new WaitForSeconds(tempsBoucle / 4f);
 		}
 	}
 
@@ -183,20 +183,20 @@ public class ennemi : MonoBehaviour
 	{
 		// Speed is 90 units per second at full axis; position is then clamped to the hover and
 		// horizontal limits.
-		rb2D.velocity = new Vector2((float) (axe.x*90), axe.y * 90);
-		transform.position = new Vector3((float) transform.position.x, (float) Mathf.Clamp(transform.position.y, (float) hauteurMin, (float) hauteurMax), (float) transform.position.z);
-		transform.position = new Vector3((float)  Mathf.Clamp(transform.position.x, (float) limiteXMin, (float) limiteXMax), (float) (transform.position.y ), (float) transform.position.z);
+		rb2D.velocity = new Vector2(axe.x*90, axe.y * 90);
+		transform.position = new Vector3(transform.position.x, Mathf.Clamp(transform.position.y, hauteurMin, hauteurMax), transform.position.z);
+		transform.position = new Vector3(Mathf.Clamp(transform.position.x, limiteXMin, limiteXMax), transform.position.y, transform.position.z);
 		if(kickB)
 		{
 			isKick = true;
 
 			// Raising the kick target to 40 performs the kick; it returns to 16 once, after kickB
 			// clears.
-			cibleKick.localPosition = new Vector3((float) cibleKick.transform.localPosition.x, (float) 40, (float) cibleKick.transform.localPosition.z);
+			cibleKick.localPosition = new Vector3(cibleKick.transform.localPosition.x, 40, cibleKick.transform.localPosition.z);
 		}
 		else if(isKick)
 		{
-			cibleKick.localPosition = new Vector3((float) cibleKick.transform.localPosition.x, (float) 16, (float) cibleKick.transform.localPosition.z);
+			cibleKick.localPosition = new Vector3(cibleKick.transform.localPosition.x, 16, cibleKick.transform.localPosition.z);
 			isKick = false;
 		}
 	}
@@ -216,9 +216,6 @@ public class ennemi : MonoBehaviour
 	}
 	public virtual Vector2 next_pos(int num)
 	{
-		var balleVel = (rb2D).velocity;
-		float monY = transform.position.y;
-
 		// Foot target lies on y 0, 0.15 times the body's x speed ahead of the leg base, kept
 		// between 1 and limiteXMax.
 		return new Vector2(Mathf.Clamp(listeJambes[num].objetBase.transform.position.x + 0.3f*(rb2D.velocity.x/2),1,limiteXMax), 0);
@@ -228,7 +225,6 @@ public class ennemi : MonoBehaviour
 	{
 		var targetPos = next_pos(stadeMarche);
 		var pied = (Vector2) listeJambes[stadeMarche].objetPied.transform.position;
-		var pasDistx = Mathf.Clamp(Vector2.Distance(new Vector2(0,targetPos.y), new Vector2(0, pied.y)), 0, 20);
 		// Feet closer than 1 unit to their target are not moved, but the step still passes to the
 		// next leg.
 		if(Vector2.Distance(targetPos, pied) > 1)
@@ -243,12 +239,12 @@ public class ennemi : MonoBehaviour
 	{
 		// Maps value from [from2, to2] to [from, to], clamped at both ends; from2 must differ from
 		// to2.
-		return ((value <= from2) ? (float) from : ((value >= to2) ? (float) to : ((to - from) * ((value - from2) / (to2 - from2)) + from)));
+		return ((value <= from2) ? from : ((value >= to2) ? to : ((to - from) * ((value - from2) / (to2 - from2)) + from)));
 	}
 
 	public virtual void OnCollisionEnter2D(Collision2D hit)
 	{
-		if((( hit.transform) as Transform).name == "balle")
+		if(hit.transform.name == "balle")
 		{
 			balleRB.AddForce(new Vector2(-500, 1000));
 		}
@@ -263,12 +259,12 @@ public class ennemi : MonoBehaviour
 		{
 			listeJambes[i].listePoints = new List<Vector3>(new Vector3[]{listeJambes[i].objetBase.transform.position, listeJambes[i].objetGenou.transform.position, listeJambes[i].objetPied.transform.position});
 			// Line width follows screen width, e.g. 1920 / 150 = 12.8.
-			listeJambes[i].ligne = new VectorLine(((listeJambes[i].objetBase.transform) as Transform).name, listeJambes[i].listePoints, (float) (Screen.width / epaisseurJambes), LineType.Continuous);
+			listeJambes[i].ligne = new VectorLine(listeJambes[i].objetBase.transform.name, listeJambes[i].listePoints, Screen.width / epaisseurJambes, LineType.Continuous);
 			listeJambes[i].ligne.color = couleur;
 			listeJambes[i].ligne.joins = Joins.Weld;
 			listeJambes[i].ligne.Draw3D();
 		}
-		ligneCou = new VectorLine("ligneCou", new List<Vector3>(new Vector3[]{teteLigne.position, corpsLigne.position}), (float) (Screen.width / epaisseurCou), LineType.Continuous);
+		ligneCou = new VectorLine("ligneCou", new List<Vector3>(new Vector3[]{teteLigne.position, corpsLigne.position}), Screen.width / epaisseurCou, LineType.Continuous);
 		ligneCou.color = couleur;
 		ligneCou.joins = Joins.Weld;
 		ligneCou.collider = true;
@@ -283,7 +279,7 @@ public class ennemi : MonoBehaviour
 			j.ligne.points3[1] = j.objetGenou.transform.position;
 			// The foot point is pushed 1 unit along z.
 			j.ligne.points3[2] = new Vector3(j.objetPied.transform.position.x, j.objetPied.transform.position.y, j.objetPied.transform.position.z + 1);
-			j.ligne.SetWidth((float) (Screen.width / epaisseurJambes));
+			j.ligne.SetWidth(Screen.width / epaisseurJambes);
 			j.ligne.Draw3D();
 			j.defJoint();
 		}

@@ -11,7 +11,7 @@ public class grenouille_smooth1 : MonoBehaviour {
 	public IEnumerator  Start (){
 		// rb2D must be assigned before calibrer(), which reads its mass and velocity.
 		rb2D = GetComponent<Rigidbody2D>();
-		spriter = GetComponent(typeof(SpriteRenderer)) as SpriteRenderer;
+		spriter = GetComponent<SpriteRenderer>();
 		colliderg = GetComponent<CircleCollider2D>();
 		// precDist starts equal to distanceSol, so the first Update does not recalibrate unless
 		// the height has already changed.
@@ -233,7 +233,6 @@ public class grenouille_smooth1 : MonoBehaviour {
 	public void boucleMarche(){
 		Vector2 point_actuel = next_pos(stadeMarche);
 		Vector2 objetActuel = listeJambes[stadeMarche].objetPied.transform.position;
-		float distancePied = Mathf.Clamp(Vector2.Distance(new Vector2(0,point_actuel.y),new Vector2(0,objetActuel.y)),0,20);
 		
 		// There is no step when the foot is already within 1 unit of the target or while falling.
 		if (Vector2.Distance (point_actuel,objetActuel) <= 1 || tombe ){

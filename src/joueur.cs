@@ -108,8 +108,6 @@ public class joueur : MonoBehaviour
     }
 
     public virtual Vector2 next_pos (int num){
-        Vector2 velocity = rb2D.velocity;
-        float positionY = transform.position.y;
         // Foot target is the base x plus 0.15 × horizontal speed, always at ground y 0. At speed
         // 70 it leads by 10.5.
         return new Vector2 (Mathf.Clamp(listeJambes[num].objetBase.transform.position.x + 0.3f * (rb2D.velocity.x/2f), limiteXMin, -1), 0f);
@@ -118,10 +116,9 @@ public class joueur : MonoBehaviour
     public virtual void boucleMarche (){
         Vector2 calcul = next_pos(stadeMarche);
         Vector2 footPosition = listeJambes[stadeMarche].objetPied.transform.position;
-        float distanceY = Mathf.Clamp(Vector2.Distance(new Vector2(0f, calcul.y), new Vector2(0f, footPosition.y)), 0f, 20f);
         // Feet within 1 unit of their target stay put.
         if (Vector2.Distance(calcul, footPosition) > 1 ) {
-            Vector3[] moveAnim = new Vector3[2 + 1];
+            Vector3[] moveAnim = new Vector3[3];
             moveAnim[0] = new Vector2(Mathf.Lerp(listeJambes[stadeMarche].objetPied.transform.position.x, listeJambes[stadeMarche].objetBase.transform.position.x, 0.5f), Mathf.Lerp(listeJambes[stadeMarche].objetBase.transform.position.y, calcul.y, 0.5f));
             moveAnim[1] = new Vector2(Mathf.Lerp(listeJambes[stadeMarche].objetBase.transform.position.x, calcul.x, 0.5f), Mathf.Lerp(listeJambes[stadeMarche].objetBase.transform.position.y, calcul.y, 0.5f));
             moveAnim[2] = calcul;

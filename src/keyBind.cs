@@ -23,7 +23,7 @@ public class keyBind : MonoBehaviour
 	public void Start()
 	{
 		// Looked up by name, so an active object called getKeyPanel must exist when Start runs.
-		panneau = (waitForKey)GameObject.Find("getKeyPanel").GetComponent(typeof(waitForKey));
+		panneau = GameObject.Find("getKeyPanel").GetComponent<waitForKey>();
 	}
 
 	/// <summary>

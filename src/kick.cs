@@ -10,7 +10,7 @@ public class kick : MonoBehaviour
 	public void OnCollisionEnter2D(Collision2D coll)
 	{
 		if(coll.transform.name == "balle")
-			((Rigidbody2D)coll.gameObject.GetComponent(typeof(Rigidbody2D))).AddForce(new Vector2(-500*Mathf.Sign(transform.position.x),1000));
+			coll.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(-500*Mathf.Sign(transform.position.x),1000));
 	}
 
 	public void FixedUpdate()

@@ -35,7 +35,7 @@ public class moteurMenu :  MonoBehaviour {
     /// </summary>
     public virtual IEnumerator Start () {
         yield return new WaitForSeconds (1);
-        ((AudioSource)titre.GetComponent (typeof(AudioSource))).Play();
+        titre.GetComponent<AudioSource> ().Play();
         titre.DOFade (1, 1);
         titre.transform.DOScale (new Vector3 (1.1f, 1.1f, 1.1f), 5).SetEase(Ease.OutQuad);
         yield return new WaitForSeconds (4);

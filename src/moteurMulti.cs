@@ -148,7 +148,7 @@ public class moteurMulti : MonoBehaviour
 
 		jeu = true;
 		print("on lance le jeu");
-		(balle.GetComponent("AudioSource") as AudioSource).Play();
+		balle.GetComponent<AudioSource>().Play();
 		// Detach before turning physics on, otherwise the ball would keep following the claw
 		// transform.
 		balle.transform.parent = null;
@@ -185,13 +185,13 @@ public class moteurMulti : MonoBehaviour
 			goalTexte.anchoredPosition = new Vector2(280, goalTexte.anchoredPosition.y);
 			scriptEnnemi.difficulte = scriptEnnemi.difficulte - 0.2f;
 		}
-		(goalTexte.GetComponent("Text") as Text).DOText("GOAL !", .4f);
+		goalTexte.GetComponent<Text>().DOText("GOAL !", .4f);
 		
 		indicScore.text = scoreJ + " - " + scoreE;
 
 		yield return new WaitForSeconds(3);
 
-		(goalTexte.GetComponent("Text") as Text).text = string.Empty;
+		goalTexte.GetComponent<Text>().text = string.Empty;
 
 		// Serve alternates after each goal regardless of who scored.
 		if (serviceJ) {
@@ -205,13 +205,13 @@ public class moteurMulti : MonoBehaviour
 			StartCoroutine(reset());
 		} else {
 			if (scoreJ == 5) {
-				var temp3 = (resultats.GetComponent("RectTransform") as RectTransform).anchoredPosition;
+				var temp3 = resultats.GetComponent<RectTransform>().anchoredPosition;
 				temp3.x = -270;
-				(resultats.GetComponent("RectTransform") as RectTransform).anchoredPosition = temp3;
+				resultats.GetComponent<RectTransform>().anchoredPosition = temp3;
 			} else {
-				var temp4 = (resultats.GetComponent("RectTransform") as RectTransform).anchoredPosition;
+				var temp4 = resultats.GetComponent<RectTransform>().anchoredPosition;
 				temp4.x = 270;
-				(resultats.GetComponent("RectTransform") as RectTransform).anchoredPosition = temp4;
+				resultats.GetComponent<RectTransform>().anchoredPosition = temp4;
 			}
 			resultats.DOText(adjectifs[Random.Range(0 , adjectifs.Length)] + "\nGIRAFFE\nWINS !", 2).SetEase(Ease.OutElastic);
 
@@ -238,7 +238,7 @@ public class moteurMulti : MonoBehaviour
 			if (pauseBool) {
 				pauseUI.SetActive(false);
 				pauseBool = false;
-				(balle.GetComponent("AudioSource") as AudioSource).volume = 0.503f;
+				balle.GetComponent<AudioSource>().volume = 0.503f;
 				ambiance.Play();
 				// Time.timeScale 0 also freezes WaitForSeconds in the serve and goal coroutines
 				// until unpause.
@@ -247,7 +247,7 @@ public class moteurMulti : MonoBehaviour
 				pauseUI.SetActive(true);
 				pauseBool = true;
 				ambiance.Pause();
-				(balle.GetComponent("AudioSource") as AudioSource).volume = 0;
+				balle.GetComponent<AudioSource>().volume = 0;
 				Time.timeScale = 0;
 			}
 		}		

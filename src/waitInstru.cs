@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
 using Rewired;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class waitInstru : MonoBehaviour
@@ -24,7 +23,7 @@ public class waitInstru : MonoBehaviour
 	}
 	public virtual IEnumerator go(int playerID)
 	{
-		Rewired.Player playero = Rewired.ReInput.players.GetPlayer(playerID);
+		Player playero = ReInput.players.GetPlayer(playerID);
 		panneau.SetActive(true);
 		general.interactable = false;
 		instructionsTexte.text = "...";
@@ -36,7 +35,7 @@ public class waitInstru : MonoBehaviour
 		// Ignore buttons still held from the menu press that started this.
 		while (released)
 		{
-			released = Rewired.ReInput.controllers.GetAnyButton();
+			released = ReInput.controllers.GetAnyButton();
 			yield return null;
 		}
 		instructionsTexte.text = "Press any button on your gamepad for player " + (playerID + 1) + "...";
@@ -47,15 +46,12 @@ public class waitInstru : MonoBehaviour
 		// up before the deadline.
 		while (!succes && Time.realtimeSinceStartup < endTime)
 		{
-			listeJoy = Rewired.ReInput.controllers.Joysticks;
-			var _enumerator0 = UnityRuntimeServices.GetEnumerator(listeJoy);
-			while (_enumerator0.MoveNext())
+			listeJoy = ReInput.controllers.Joysticks;
+			foreach (Joystick j in listeJoy)
 			{
-				Joystick j = (Joystick) _enumerator0.Current;
 				if (j.GetAnyButtonDown())
 				{
-					bool alreadyAssigned = Rewired.ReInput.controllers.IsJoystickAssigned(j);
-					UnityRuntimeServices.Update(_enumerator0, j);
+					bool alreadyAssigned = ReInput.controllers.IsJoystickAssigned(j);
 					// A pad owned by another player is refused and polling continues until the
 					// deadline.
 					if (alreadyAssigned)
@@ -65,10 +61,8 @@ public class waitInstru : MonoBehaviour
 					else
 					{
 						playero.controllers.AddController(j, true);
-						UnityRuntimeServices.Update(_enumerator0, j);
-						print("le joueur " + player + " a " + Rewired.ReInput.players.GetPlayer(player).controllers.joystickCount);
+						print("le joueur " + player + " a " + ReInput.players.GetPlayer(player).controllers.joystickCount);
 						panGere.infoGamepad.text = j.name;
-						UnityRuntimeServices.Update(_enumerator0, j);
 						succes = true;
 						panGere.SPswitch(true);
 					}
@@ -89,6 +83,6 @@ public class waitInstru : MonoBehaviour
 	}
 	public virtual void reTargetPanneau(GameObject a)
 	{
-		panGere = (panneauMapping) a.GetComponent(typeof(panneauMapping));
+		panGere = a.GetComponent<panneauMapping>();
 	}
 } // waitInstru

@@ -1,17 +1,5 @@
-// Stand-ins for UnityScript's runtime (UnityScript.Lang.UnityRuntimeServices) and for PlayerPrefsX
-// (booleans kept in PlayerPrefs as 1 or 0).
-using System.Collections;
+// Stand-in for PlayerPrefsX (booleans kept in PlayerPrefs as 1 or 0).
 using UnityEngine;
-
-namespace UnityScript.Lang
-{
-	public static class UnityRuntimeServices
-	{
-		public static IEnumerator GetEnumerator(object collection) => ((IEnumerable)collection).GetEnumerator();
-		/// <summary>Writes a value type back into its collection; objects need nothing.</summary>
-		public static void Update(IEnumerator enumerator, object value) { }
-	}
-}
 
 public static class PlayerPrefsX
 {
