@@ -146,18 +146,18 @@ public class grenouille_smooth1 : MonoBehaviour {
 		float pourcentageVariation = map(0,1,hauteurMin,hauteurMax,distanceSol);
 
 		vitesse = Mathf.Lerp( vitesseMin,vitesseMax,pourcentageVariation);
-		// asa is the speed the move force adds in one physics step. With vitesse 280, mass 1 and
-		// step 0.02, that is 5.6. ageage is the fraction of it the current speed reaches, capped
-		// at 1.
-		float asa = vitesse / rb2D.mass * Time.fixedDeltaTime;
-        float ageage = map(0, 1, 0, asa, Mathf.Abs(rb2D.velocity.x));
-        anticipation = ageage * Mathf.Lerp ( anticipationMin,anticipationMax,pourcentageVariation);
+		// vitesseParPas is the speed the move force adds in one physics step. With vitesse 280,
+		// mass 1 and step 0.02, that is 5.6. ratioVitesse is the fraction of it the current speed
+		// reaches, capped at 1.
+		float vitesseParPas = vitesse / rb2D.mass * Time.fixedDeltaTime;
+        float ratioVitesse = map(0, 1, 0, vitesseParPas, Mathf.Abs(rb2D.velocity.x));
+        anticipation = ratioVitesse * Mathf.Lerp ( anticipationMin,anticipationMax,pourcentageVariation);
 
         tempsBoucle = Mathf.Lerp ( tBoucleMin,tBoucleMax,pourcentageVariation);
 		frequence = Mathf.Lerp ( frequenceMin,frequenceMax,pourcentageVariation);
-		foreach (classJambe ua in listeJambes){
-			foreach (SpringJoint2D ub in ua.jointGenou){
-				ub.frequency = frequence;
+		foreach (classJambe jambe in listeJambes){
+			foreach (SpringJoint2D joint in jambe.jointGenou){
+				joint.frequency = frequence;
 			}
 		}
 	}
@@ -180,15 +180,15 @@ public class grenouille_smooth1 : MonoBehaviour {
 	}
 	public void drawLines(){
 		//boucle sirt a affiché toutes les lignes des pattes
-		foreach (classJambe ua in listeJambes){
-			ua.ligne.points3[0] = ua.objetBase.transform.position;
-			ua.ligne.points3[1] = ua.objetGenou.transform.position;
-			ua.ligne.points3[2] = ua.objetPied.transform.position;
+		foreach (classJambe jambe in listeJambes){
+			jambe.ligne.points3[0] = jambe.objetBase.transform.position;
+			jambe.ligne.points3[1] = jambe.objetGenou.transform.position;
+			jambe.ligne.points3[2] = jambe.objetPied.transform.position;
 
-			ua.ligne.SetWidth(Screen.width / epaisseur);
-			ua.ligne.Draw3D();
+			jambe.ligne.SetWidth(Screen.width / epaisseur);
+			jambe.ligne.Draw3D();
 			
-			ua.defJoint();
+			jambe.defJoint();
 
 		}
 		ligneCou.points3[0] = tete.position;
@@ -198,16 +198,16 @@ public class grenouille_smooth1 : MonoBehaviour {
 	
 	
 	public Vector2 next_pos(int num){
-		float asa = vitesse / rb2D.mass * Time.fixedDeltaTime;
-        float ageage = map(0, 1, 0, asa, Mathf.Abs(rb2D.velocity.x));
+		float vitesseParPas = vitesse / rb2D.mass * Time.fixedDeltaTime;
+        float ratioVitesse = map(0, 1, 0, vitesseParPas, Mathf.Abs(rb2D.velocity.x));
         // The target is shifted ahead along the input direction, more when moving fast and high.
-        float hd = listeJambes[num].objetBase.transform.position.x + anticipation*ageage *Input.GetAxis("Horizontal");
-		Vector2 iniconst;
-		iniconst = new Vector2(hd,listeJambes[num].objetBase.transform.position.y);
+        float xCible = listeJambes[num].objetBase.transform.position.x + anticipation*ratioVitesse *Input.GetAxis("Horizontal");
+		Vector2 origineRayon;
+		origineRayon = new Vector2(xCible,listeJambes[num].objetBase.transform.position.y);
 		
 		//le premier raydu premier pied
-		hit = Physics2D.Raycast(iniconst ,-Vector2.up, distanceSol * 1.5f  , layers.value);
-		Debug.DrawRay (iniconst, -Vector2.up * (distanceSol * 1.5f), Color.blue, 0.5f);
+		hit = Physics2D.Raycast(origineRayon ,-Vector2.up, distanceSol * 1.5f  , layers.value);
+		Debug.DrawRay (origineRayon, -Vector2.up * (distanceSol * 1.5f), Color.blue, 0.5f);
 		
 		Vector2 retour;
 		

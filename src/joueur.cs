@@ -98,11 +98,11 @@ public class joueur : MonoBehaviour
         // Spring frequency goes from 3 at hauteurMin to 1.5 at hauteurMax. With the defaults
         // 20..150, y = 85 gives 2.25.
         float freqF = map(3f, 1.5f, hauteurMin, hauteurMax, transform.position.y);
-        foreach (classJambe ua in listeJambes) {
-            foreach (SpringJoint2D r in ua.jointGenou) {
-                r.frequency = freqF;
+        foreach (classJambe jambe in listeJambes) {
+            foreach (SpringJoint2D joint in jambe.jointGenou) {
+                joint.frequency = freqF;
                 // Rest length grows with height, e.g. y = 80 gives 5.
-                r.distance = transform.position.y / 16f;
+                joint.distance = transform.position.y / 16f;
             }
         }
     }
@@ -163,16 +163,16 @@ public class joueur : MonoBehaviour
     }
 
     public virtual void drawLines (){
-        foreach (classJambe ua in listeJambes) { 
+        foreach (classJambe jambe in listeJambes) { 
             //Mettre à jour les lignes jambes
-            ua.ligne.points3[0] = ua.objetBase.transform.position;
-            ua.ligne.points3[1] = ua.objetGenou.transform.position;
-            ua.ligne.points3[2] = new Vector3(ua.objetPied.transform.position.x, ua.objetPied.transform.position.y, ua.objetPied.transform.position.z + 1f);
+            jambe.ligne.points3[0] = jambe.objetBase.transform.position;
+            jambe.ligne.points3[1] = jambe.objetGenou.transform.position;
+            jambe.ligne.points3[2] = new Vector3(jambe.objetPied.transform.position.x, jambe.objetPied.transform.position.y, jambe.objetPied.transform.position.z + 1f);
             // Width is reapplied every frame so it follows the screen width, e.g. 1920 / 150 =
             // 12.8.
-            ua.ligne.SetWidth(Screen.width / epaisseurJambes);
-            ua.ligne.Draw3D();
-            ua.defJoint();
+            jambe.ligne.SetWidth(Screen.width / epaisseurJambes);
+            jambe.ligne.Draw3D();
+            jambe.defJoint();
         }
 
         //Mettre à jour les lignes de corps

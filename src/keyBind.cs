@@ -27,20 +27,20 @@ public class keyBind : MonoBehaviour
 	}
 
 	/// <summary>
-	/// g must be non-null: the map, controller and player ids are all read from it.
+	/// controllerMap must be non-null: the map, controller and player ids are all read from it.
 	/// </summary>
-	public void setInfo(int d, string e, string f, ControllerMap g, int h, Pole i)
+	public void setInfo(int elementMapId, string actionName, string elementName, ControllerMap controllerMap, int actionId, Pole axisContribution)
 	{
-		id=d;
-		description.text = e+" : ";
-		keyDescription.text = f;
-		bonneMap = g;
+		id=elementMapId;
+		description.text = actionName+" : ";
+		keyDescription.text = elementName;
+		bonneMap = controllerMap;
 		map = bonneMap.id;
 		type = bonneMap.controllerType;
 		controleur = bonneMap.controllerId;
 		player = bonneMap.player.id;
-		actionid = h;
-		polo = i;
+		actionid = actionId;
+		polo = axisContribution;
 	}
 
 	public void rebind()

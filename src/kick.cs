@@ -15,10 +15,9 @@ public class kick : MonoBehaviour
 
 	public void FixedUpdate()
 	{
-		float vol = Vector2.Distance(objKick.position, transform.position);
+		float distance = Vector2.Distance(objKick.position, transform.position);
 		// Spring-like chase: speed is 10 × distance, so 2 units away gives 20 units/s.
-		Vector2 topdte = ((objKick.position - transform.position).normalized*vol)*10;
-		rb2D.velocity = topdte;
+		rb2D.velocity = ((objKick.position - transform.position).normalized*distance)*10;
 	}
 
 }

@@ -213,12 +213,12 @@ public class moteur : MonoBehaviour {
         }
     }
 
-    public virtual void changementScene(string a) {
-        StartCoroutine(this.reload(a));
+    public virtual void changementScene(string scene) {
+        StartCoroutine(this.reload(scene));
         this.pinceObj.gameObject.SetActive(false);
     }
 
-    public virtual IEnumerator reload(string a) {
+    public virtual IEnumerator reload(string scene) {
         // Cleared first so a held Kick cannot start a second reload next frame.
         this.restartInput = false;
         this.restart.SetActive(false);
@@ -228,6 +228,6 @@ public class moteur : MonoBehaviour {
         this.ambiance.DOFade(0f, 1f).SetEase(Ease.Linear);
         // Matches the 2 second camera move before the scene changes.
         yield return new WaitForSeconds(2);
-        SceneManager.LoadScene(a);
+        SceneManager.LoadScene(scene);
     }
 }

@@ -63,20 +63,20 @@ public class moteurMenu :  MonoBehaviour {
         pIn.DOAnchorPosX (0, 1, false);
 
     }
-    public virtual void toJeu (string a) {
+    public virtual void toJeu (string scene) {
         // The scene loads after 2 s, the same time the camera takes to rise to y 80.
-        StartCoroutine (changeScene (2, a));
+        StartCoroutine (changeScene (2, scene));
         Camera.main.transform.DOMoveY (80,2,false).SetEase(Ease.InBack);
     }
 
-    public virtual IEnumerator changeScene (int b, string a) {
-        yield return new WaitForSeconds (b);
-        SceneManager.LoadScene (a);
+    public virtual IEnumerator changeScene (int delai, string scene) {
+        yield return new WaitForSeconds (delai);
+        SceneManager.LoadScene (scene);
     }
 
-    public virtual IEnumerator unable (RectTransform a, float yi) {
-        yield return new WaitForSeconds (yi);
-        a.gameObject.SetActive (false);
+    public virtual IEnumerator unable (RectTransform panneau, float delai) {
+        yield return new WaitForSeconds (delai);
+        panneau.gameObject.SetActive (false);
         UIDesac.SetActive (false);
     }
 

@@ -29,8 +29,8 @@ public class panneauMapping : MonoBehaviour {
 	public Text infoGamepad;
 	public string[] listePanneau;
 
-	public virtual void SPswitch ( bool a  ){
-		if (a == false){ 
+	public virtual void SPswitch ( bool gamepad  ){
+		if (gamepad == false){ 
 			cadreSelection.DOAnchorPos(boutonClavier.anchoredPosition,0.2f,false);
 			boutonClavier.GetComponent<Selectable>().Select();
 
@@ -69,13 +69,13 @@ public class panneauMapping : MonoBehaviour {
 		else{ map = player.controllers.maps.GetFirstMapInCategory(this.type, controllerID, 0); }
 
 		int idTouche = 0;
-		bool isEmpty = false;
+		bool hasElements = false;
 
 		if (map == null){ yield break; }
 		// A map that already holds element maps is listed as it is; a joystick map with none
 		// starts the guided assignment below.
-		if (map.elementMapCount > 0){ isEmpty = true; }
-		if (isEmpty){
+		if (map.elementMapCount > 0){ hasElements = true; }
+		if (hasElements){
 
 			string description = "";
 
@@ -121,11 +121,11 @@ public class panneauMapping : MonoBehaviour {
 			general.interactable = false;
 			panneauInstru.text = "...";
 			panneauFooter.text = "";
-			bool released = true;
+			bool held = true;
 
 			// Loops while any button is held, so a press from the previous screen is not taken as
 			// the first assignment.
-			while (released){ released = ReInput.controllers.GetAnyButton (); yield return null; }
+			while (held){ held = ReInput.controllers.GetAnyButton (); yield return null; }
 			panneauInstru.text = "Move an axis to assign horizontal movement...";
 			bool succes = false;
 
@@ -154,12 +154,12 @@ public class panneauMapping : MonoBehaviour {
 
 				panneauInstru.text = "...";
 				panneauFooter.text = "";
-				released = true;
+				held = true;
 
 				// The one-second pause plus the release wait keeps the axis just used from being
 				// read again by the next prompt.
 				yield return new WaitForSeconds(1);
-				while (released){ released = ReInput.controllers.GetAnyButton (); yield return null; }
+				while (held){ held = ReInput.controllers.GetAnyButton (); yield return null; }
 				panneauInstru.text = "Move an axis to assign vertical movement...";
 				succes = false;
 				type = InputActionType.Axis;
@@ -185,10 +185,10 @@ public class panneauMapping : MonoBehaviour {
 
 					panneauInstru.text = "...";
 					panneauFooter.text = "";
-					released = true;
+					held = true;
 
 					yield return new WaitForSeconds(1);
-					while (released){ released = ReInput.controllers.GetAnyButton (); yield return null; }
+					while (held){ held = ReInput.controllers.GetAnyButton (); yield return null; }
 					panneauInstru.text = "Push a button to assign kick action...";
 					succes = false;
 
@@ -218,9 +218,9 @@ public class panneauMapping : MonoBehaviour {
 							if (playerID == 0){
 								panneauInstru.text = "...";
 								panneauFooter.text = "";
-								released = true;
+								held = true;
 								yield return new WaitForSeconds(1);
-								while (released){ released = ReInput.controllers.GetAnyButton (); yield return null; }
+								while (held){ held = ReInput.controllers.GetAnyButton (); yield return null; }
 								panneauInstru.text = "Push a button to assign pause action...";
 								succes = false;
 
@@ -291,17 +291,16 @@ public class panneauMapping : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Creates one binding row: d is the element map id, e the label, f the element name, g the
-	/// map, h the action id and i the axis pole as an int.
+	/// Creates one binding row, with the axis pole as an int.
 	/// </summary>
-	public virtual void setElement( int d, string e, string f, ControllerMap g, int h, int i){
+	public virtual void setElement( int elementMapId, string actionName, string elementName, ControllerMap controllerMap, int actionId, int axisContribution){
 		GameObject instance = Instantiate(UIPrefab,transform.position, Quaternion.identity) as GameObject;
 		// worldPositionStays false makes the row take its layout from the container instead of
 		// keeping the panel's world position.
 		instance.transform.SetParent (conteneur,false);
 		instance.transform.localScale = new Vector2(1,1);
 		// The int pole is cast back to Pole, so it must hold a valid Pole value.
-		instance.GetComponent<keyBind>().setInfo( d, e, f, g, h, (Pole)i ); 
+		instance.GetComponent<keyBind>().setInfo( elementMapId, actionName, elementName, controllerMap, actionId, (Pole)axisContribution ); 
 		instance.GetComponent<keyBind>().monparent = this;
 	}
 

@@ -13,11 +13,11 @@ public class waitForKey : MonoBehaviour
 	public GameObject panneau;
 	public CanvasGroup general;
 	public panneauMapping panGere;
-	public virtual void reTarget(panneauMapping a)
+	public virtual void reTarget(panneauMapping cible)
 	{
-		panGere = a;
+		panGere = cible;
 	}
-	public virtual IEnumerator assignKey(int elementMapId, ControllerMap bp, ControllerType type, int action, Pole axisContribution, Selectable comp)
+	public virtual IEnumerator assignKey(int elementMapId, ControllerMap controllerMap, ControllerType type, int action, Pole axisContribution, Selectable bouton)
 	{
 		panneau.SetActive(true);
 		general.interactable = false;
@@ -25,10 +25,10 @@ public class waitForKey : MonoBehaviour
 		decompteTexte.text = string.Empty;
 		// Wait until every button is released, so the press that opened this panel is not captured
 		// as the new binding.
-		bool released = true;
-		while (released)
+		bool held = true;
+		while (held)
 		{
-			released = ReInput.controllers.GetAnyButton();
+			held = ReInput.controllers.GetAnyButton();
 			yield return null;
 		}
 		instructionsTexte.text = "Waiting for input...";
@@ -37,7 +37,7 @@ public class waitForKey : MonoBehaviour
 		// Deadline is truncated to whole seconds, so the real wait can be up to a second shorter
 		// than five.
 		int endTime = (int) (Time.realtimeSinceStartup + decompte);
-		Player player = ReInput.players.GetPlayer(bp.playerId);
+		Player player = ReInput.players.GetPlayer(controllerMap.playerId);
 		ControllerPollingInfo pollInfo = default(ControllerPollingInfo);
 		InputActionType actionType = ReInput.mapping.GetAction(action).type;
 		while (!pollInfo.success && Time.realtimeSinceStartup < endTime)
@@ -45,9 +45,9 @@ public class waitForKey : MonoBehaviour
 			// Keyboard keys and button actions are polled as button presses; everything else waits
 			// for the first moved axis.
 			if (actionType == InputActionType.Button || type == ControllerType.Keyboard)
-				pollInfo = player.controllers.polling.PollControllerForFirstButtonDown(type, bp.controllerId);
+				pollInfo = player.controllers.polling.PollControllerForFirstButtonDown(type, controllerMap.controllerId);
 			else
-				pollInfo = player.controllers.polling.PollControllerForFirstAxis(type, bp.controllerId);
+				pollInfo = player.controllers.polling.PollControllerForFirstAxis(type, controllerMap.controllerId);
 			int time = (int) (endTime - Time.realtimeSinceStartup);
 			// The remaining time is truncated, so adding one keeps the display from showing zero
 			// while polling continues.
@@ -79,9 +79,9 @@ public class waitForKey : MonoBehaviour
 			// element contributes.
 			newElement.axisRange = AxisRange.Full;
 			newElement.axisContribution = axisContribution;
-			bool succe = bp.ReplaceElementMap(newElement);
+			bool succe = controllerMap.ReplaceElementMap(newElement);
 			print(succe);
-			comp.Select();
+			bouton.Select();
 		}
 		else
 		{

@@ -17,9 +17,9 @@ public class waitInstru : MonoBehaviour
 	public moteurMenu moteur;
 	public Text infoGamepad;
 	public panneauMapping panGere;
-	public virtual void assignJoy(int a)
+	public virtual void assignJoy(int playerID)
 	{
-		StartCoroutine(go(a));
+		StartCoroutine(go(playerID));
 	}
 	public virtual IEnumerator go(int playerID)
 	{
@@ -31,11 +31,11 @@ public class waitInstru : MonoBehaviour
 		// All controllers are removed from this player before polling, so a timeout leaves the
 		// player with none.
 		playero.controllers.ClearAllControllers();
-		bool released = true;
+		bool held = true;
 		// Ignore buttons still held from the menu press that started this.
-		while (released)
+		while (held)
 		{
-			released = ReInput.controllers.GetAnyButton();
+			held = ReInput.controllers.GetAnyButton();
 			yield return null;
 		}
 		instructionsTexte.text = "Press any button on your gamepad for player " + (playerID + 1) + "...";
@@ -81,8 +81,8 @@ public class waitInstru : MonoBehaviour
 		general.interactable = true;
 		panneau.SetActive(false);
 	}
-	public virtual void reTargetPanneau(GameObject a)
+	public virtual void reTargetPanneau(GameObject cible)
 	{
-		panGere = a.GetComponent<panneauMapping>();
+		panGere = cible.GetComponent<panneauMapping>();
 	}
 } // waitInstru
